@@ -1,0 +1,45 @@
+using DFe.Util.Extensions;
+using DFe.Util.Enumerators;
+
+namespace DFe.Entity.ImpostoDFe
+{
+    /// <summary>
+    /// ICMS credit for one item. The rate comes from the constructor, or from the tax class when
+    /// the constructor was given zero.
+    /// </summary>
+    public class CreditoIcms : Imposto
+    {
+        private decimal percCredIcms;
+
+        public CreditoIcms(decimal percCredIcms)
+        {
+            this.percCredIcms = percCredIcms;
+        }
+
+        public override void calcular(MovimentoProdutoDFe movimentoProduto, ClasseImpostoOperacaoDFe classeImpostoOperacaoItem)
+        {
+            movimentoProduto.Perc_Cred_ICMS = decimal.Zero;
+            movimentoProduto.Valor_Cred_ICMS = decimal.Zero;
+
+            // The fallback rate is written into the field. Later calls on the same instance then
+            // keep that class rate instead of reading it again.
+            if (percCredIcms.isZero())
+                percCredIcms = classeImpostoOperacaoItem.PercCredIcms;
+
+            // The credit needs the ICMS switch, a positive rate and a CST from the credit list.
+            // Otherwise both fields stay zero.
+            if (
+                classeImpostoOperacaoItem.Operacao.CalculaICMS &&
+                percCredIcms.isGreaterThanZero() &&
+                ClasseImpostoOperacaoDFe.cstCreditoIcmsCalculaImposto().Contains(classeImpostoOperacaoItem.IcmsCst))
+            {
+                movimentoProduto.Perc_Cred_ICMS = percCredIcms;
+                movimentoProduto.Valor_Cred_ICMS =
+                    movimentoProduto.TotalBaseIcms(classeImpostoOperacaoItem.BcIcmsSomaFrete,
+                        classeImpostoOperacaoItem.BcIcmsSomaIpi,
+                        classeImpostoOperacaoItem.BcIcmsSomaDespesasAcessorias)
+                        .calcSomaPercValor(movimentoProduto.Perc_Cred_ICMS, 2, TipoArredondamento.Abnt);
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using DFe.Util.Enumerators;
+using DFe.Util.Extensions;
+
+namespace DFe.Entity.ImpostoDFe
+{
+    /// <summary>
+    /// Deferred single-phase ICMS. It writes only when the switch, a positive deferral, a positive
+    /// ad rem rate and a listed CST are all present.
+    /// </summary>
+    class IcmsMonofasicoDiferido : IcmsImposto
+    {
+        internal override void calcularIcms(MovimentoProdutoDFe movimentoProduto,
+            ClasseImpostoOperacaoDFe classeImpostoOperacao)
+        {
+            if (classeImpostoOperacao.Operacao.CalculaICMS &&
+                classeImpostoOperacao.PercentualDiferimentoMonofasico.isGreaterThanZero() &&
+                classeImpostoOperacao.AdRemIcmsMonofasico.isGreaterThanZero() &&
+                ClasseImpostoOperacaoDFe.cstMonofasicoDiferidoCalculaImposto().Contains(
+                    classeImpostoOperacao.IcmsCst))
+            {
+                movimentoProduto.PercentualDiferimentoMonofasico =
+                    classeImpostoOperacao.PercentualDiferimentoMonofasico;
+                // This overwrites the ad rem rate the single-phase part set just before.
+                movimentoProduto.AdRemIcmsMonofasico = classeImpostoOperacao.AdRemIcmsMonofasico;
+            }
+        }
+    }
+}
