@@ -21,10 +21,9 @@ namespace DFe.Entity.ImpostoDFe
             movimentoProduto.Perc_Cred_ICMS = decimal.Zero;
             movimentoProduto.Valor_Cred_ICMS = decimal.Zero;
 
-            // The fallback rate is written into the field. Later calls on the same instance then
-            // keep that class rate instead of reading it again.
-            if (percCredIcms.isZero())
-                percCredIcms = classeImpostoOperacaoItem.PercCredIcms;
+            // The fallback rate is kept in a local, so each call reads the class rate of its own
+            // item.
+            var percCredIcms = this.percCredIcms.isZero() ? classeImpostoOperacaoItem.PercCredIcms : this.percCredIcms;
 
             // The credit needs the ICMS switch, a positive rate and a CST from the credit list.
             // Otherwise both fields stay zero.

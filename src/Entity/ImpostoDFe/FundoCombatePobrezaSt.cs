@@ -28,12 +28,13 @@ namespace DFe.Entity.ImpostoDFe
                 movimentoProduto.pFCPST = classeImpostoOperacaoItem.FcpPercSt;
                 movimentoProduto.vFCPST = movimentoProduto.vBCFCPST.calcSomaPercValor(movimentoProduto.pFCPST, 2, TipoArredondamento.Abnt);
 
-                // A positive base and rate that round to zero get a minimum value instead of zero.
+                // A positive base and rate that round to zero are raised to 0.01, as in the other
+                // FCP parts.
                 if (movimentoProduto.vBCFCPST.isGreaterThanZero() &&
                     movimentoProduto.pFCPST.isGreaterThanZero() &&
                     movimentoProduto.vFCPST.isLessThanEqualToZero())
                 {
-                    movimentoProduto.vFCPST = 0.1M;
+                    movimentoProduto.vFCPST = 0.01M;
                 }
             };
         }

@@ -5,12 +5,13 @@ namespace DFe.Entity.ImpostoDFe
     public class PisSt : Imposto
     {
         /// <summary>
-        /// Writes the COFINS revenue nature, not PIS, on the line.
+        /// Writes the PIS revenue nature on the line, like Pis; the COFINS field is left to the
+        /// COFINS parts.
         /// </summary>
         public override void calcular(MovimentoProdutoDFe movimentoProduto, ClasseImpostoOperacaoDFe classeImpostoOperacaoItem)
         {
             movimentoProduto.PIS_CST = classeImpostoOperacaoItem.PisCofinsTipo;
-            movimentoProduto.DctfNatRecCofins = classeImpostoOperacaoItem.DctfNatRecCofins;
+            movimentoProduto.DctfNatRecPIS = classeImpostoOperacaoItem.DctfNatRecPIS;
             movimentoProduto.SomaPisSt = classeImpostoOperacaoItem.SomaPisSt;
 
             movimentoProduto.BasePisSt = movimentoProduto.TotalBasePisCofins(classeImpostoOperacaoItem.DeduzirIcmsPis);
