@@ -221,8 +221,7 @@ namespace DFe.Entity
             return new List<string> { "00", "10", "20", "51", "70", "90" };
         }
 
-        // Normal FCP, FCP ST and FCP ST withheld all check this list, so it holds every code that
-        // carries one of those groups.
+        // FCP ST and FCP ST withheld both check this list.
         public static List<string> cstFundoCombatePobrezaStCalculaImposto()
         {
             return new List<string> { "00", "10", "20", "30", "51", "60", "70", "90", "201", "202", "203", "500", "900" };

@@ -29,6 +29,22 @@ namespace DFe.Tests
         }
 
         [Fact]
+        public void fcpNormalSoParaCodigoDaListaNormal()
+        {
+            var movimento = novoItem(1000);
+            var classe = novaClasse("900");
+            classe.IcmsPerc = 18;
+            classe.FcpPerc = 2;
+
+            new Icms(true).calcular(movimento, classe);
+            new FundoCombatePobreza().calcular(movimento, classe);
+
+            Assert.Equal(1000.00M, movimento.Base_ICMS);
+            Assert.Equal(0M, movimento.vBCFCP);
+            Assert.Equal(0M, movimento.vFCP);
+        }
+
+        [Fact]
         public void fcpStQueArredondaAZeroSobeA1Centavo()
         {
             var movimento = novoItem(0.10M);

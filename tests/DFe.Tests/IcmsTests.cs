@@ -221,6 +221,7 @@ namespace DFe.Tests
             new Icms(false).calcular(movimento, classe);
             Assert.Equal(0.9M, movimento.AdRemIcmsMonofasicoRetido);
             Assert.Equal(0M, movimento.AdRemIcmsMonofasico);
+            Assert.Equal(0M, movimento.PercentualDiferimentoMonofasico);
         }
 
         [Theory]

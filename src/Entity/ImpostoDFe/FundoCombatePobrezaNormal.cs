@@ -15,7 +15,7 @@ namespace DFe.Entity.ImpostoDFe
             movimentoProduto.vFCP = decimal.Zero;
 
             if (classeImpostoOperacaoItem.Operacao.CalculaICMS &&
-                ClasseImpostoOperacaoDFe.cstFundoCombatePobrezaStCalculaImposto().Contains(classeImpostoOperacaoItem.IcmsCst) &&
+                ClasseImpostoOperacaoDFe.cstFundoCombatePobrezaCalculaImposto().Contains(classeImpostoOperacaoItem.IcmsCst) &&
                 classeImpostoOperacaoItem.FcpPerc.isGreaterThanZero())
             {
                 movimentoProduto.vBCFCP = movimentoProduto.Base_ICMS.getRound(2, TipoArredondamento.Abnt);

@@ -93,10 +93,10 @@ namespace DFe.Entity.ImpostoDFe
                 classeImpostoOperacaoItem.BcIcmsSomaDespesasAcessorias);
 
             // The own-ICMS part is recomputed here independently of Valor_ICMS, with the same
-            // reduction, so the two must be kept in step by hand.
+            // reduction and rounding as IcmsNormal, so the two must be kept in step by hand.
             if (classeImpostoOperacaoItem.IcmsPercRedBc.isGreaterThanZero())
             {
-                baseIcmsProprio = baseIcmsProprio.applyDescontoPerc(classeImpostoOperacaoItem.IcmsPercRedBc, 2, TipoArredondamento.Abnt);
+                baseIcmsProprio = baseIcmsProprio.applyDescontoPerc(classeImpostoOperacaoItem.IcmsPercRedBc, 2, TipoArredondamento.Padrao);
             }
 
             var percProprio = baseIcmsProprio.calcSomaPercValor(classeImpostoOperacaoItem.IcmsPerc);
