@@ -22,14 +22,13 @@ namespace DFe.Entity.ImpostoDFe
                     // Adjusts the MVA by the ratio of destination to withheld rates and expresses
                     // it as a percent; e.g. MVA 40%, dest 18%, ret 12%: (1.4 × 0.82 / 0.88 − 1) ×
                     // 100 = 30.45.
-                    var cem = 100;
-                    var fatormultiplicador =
-                        ((1 + classeImpostoOperacaoItem.IcmsBcstMva.toPercent()) * ((1 - classeImpostoOperacaoItem.IcmsPercStRetUfDest.toPercent()) / (1 - classeImpostoOperacaoItem.IcmsPercStRet.toPercent())) - 1) * cem;
+                    var mvaAjustada =
+                        ((1 + classeImpostoOperacaoItem.IcmsBcstMva.toPercent()) * ((1 - classeImpostoOperacaoItem.IcmsPercStRetUfDest.toPercent()) / (1 - classeImpostoOperacaoItem.IcmsPercStRet.toPercent())) - 1) * 100;
 
 
                     movimentoProduto.Base_ICMS_ST_Ret =
                         movimentoProduto.TotalBaseIcmsSt(classeImpostoOperacaoItem.BcIcmsStSomaFrete, classeImpostoOperacaoItem.BcIcmsStSomaIpi, classeImpostoOperacaoItem.BcIcmsStSomaDespesasAcessorias)
-                        .calcSomaPercFinal(fatormultiplicador);
+                        .calcSomaPercFinal(mvaAjustada);
                 }
                 else
                 {
