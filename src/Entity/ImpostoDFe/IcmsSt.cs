@@ -42,8 +42,7 @@ namespace DFe.Entity.ImpostoDFe
                 ClasseImpostoOperacaoEnumerators.ModalidadeBcIcmsSt.ListaNeutra.toInt()
             };
 
-            decimal baseIcmsSt;
-            baseIcmsSt = movimentoProduto.TotalBaseIcmsSt(classeImpostoOperacaoItem.BcIcmsStSomaFrete, classeImpostoOperacaoItem.BcIcmsStSomaIpi,
+            var baseIcmsSt = movimentoProduto.TotalBaseIcmsSt(classeImpostoOperacaoItem.BcIcmsStSomaFrete, classeImpostoOperacaoItem.BcIcmsStSomaIpi,
                 classeImpostoOperacaoItem.BcIcmsStSomaDespesasAcessorias);
 
             if (classeImpostoOperacaoItem.TipoBcSt.Equals(ClasseImpostoOperacaoEnumerators.ModalidadeBcIcmsSt.Mva.toInt()))
@@ -80,7 +79,6 @@ namespace DFe.Entity.ImpostoDFe
                     movimentoProduto.Base_ICMS_ST.applyDescontoPerc(classeImpostoOperacaoItem.IcmsPercRedBcSt, 2, TipoArredondamento.Abnt);
             }
 
-            var baseIcmsStDecimal = movimentoProduto.Base_ICMS_ST;
             movimentoProduto.modBCST = classeImpostoOperacaoItem.TipoBcSt;
             movimentoProduto.ICMS_Perc_ST = classeImpostoOperacaoItem.IcmsPercSt;
             movimentoProduto.pRedBCST = classeImpostoOperacaoItem.IcmsPercRedBcSt;
@@ -88,7 +86,7 @@ namespace DFe.Entity.ImpostoDFe
             // IcmsNormal stored there.
             movimentoProduto.pRedBC = classeImpostoOperacaoItem.IcmsPercRedBc;
 
-            var percSt = baseIcmsStDecimal.calcSomaPercValor(movimentoProduto.ICMS_Perc_ST);
+            var valorIcmsSt = movimentoProduto.Base_ICMS_ST.calcSomaPercValor(movimentoProduto.ICMS_Perc_ST);
             var baseIcmsProprio = movimentoProduto.TotalBaseIcms(classeImpostoOperacaoItem.BcIcmsSomaFrete, classeImpostoOperacaoItem.BcIcmsSomaIpi,
                 classeImpostoOperacaoItem.BcIcmsSomaDespesasAcessorias);
 
@@ -99,11 +97,11 @@ namespace DFe.Entity.ImpostoDFe
                 baseIcmsProprio = baseIcmsProprio.applyDescontoPerc(classeImpostoOperacaoItem.IcmsPercRedBc, 2, TipoArredondamento.Padrao);
             }
 
-            var percProprio = baseIcmsProprio.calcSomaPercValor(classeImpostoOperacaoItem.IcmsPerc);
+            var valorIcmsProprio = baseIcmsProprio.calcSomaPercValor(classeImpostoOperacaoItem.IcmsPerc);
 
             // ST due is the ST tax minus the own ICMS, never negative; e.g. base 150 at 18% = 27
             // minus own 100 at 12% = 12 gives 15.
-            movimentoProduto.Valor_ICMS_ST = (percSt - percProprio).toPositiveValue();
+            movimentoProduto.Valor_ICMS_ST = (valorIcmsSt - valorIcmsProprio).toPositiveValue();
         }
     }
 }
