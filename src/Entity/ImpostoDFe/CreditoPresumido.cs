@@ -32,9 +32,9 @@ namespace DFe.Entity.ImpostoDFe
 
                 // Worked example: base 1000 at 18% gives 180.00. With a 50% presumed rate the
                 // credit is 90.00.
-                var creditoPresumidoValor = creditoPresumidoBaseIcms.calcSomaPercValor(classeImpostoOperacao.IcmsPerc, 2, TipoArredondamento.Abnt);
+                var valorIcms = creditoPresumidoBaseIcms.calcSomaPercValor(classeImpostoOperacao.IcmsPerc, 2, TipoArredondamento.Abnt);
 
-                movimentoProduto.CreditoPresumidoValor = creditoPresumidoValor.calcSomaPercValor(movimentoProduto.CreditoPresumidoPerc, 2, TipoArredondamento.Abnt);
+                movimentoProduto.CreditoPresumidoValor = valorIcms.calcSomaPercValor(movimentoProduto.CreditoPresumidoPerc, 2, TipoArredondamento.Abnt);
             }
         }
     }
