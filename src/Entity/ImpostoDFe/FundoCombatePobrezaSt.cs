@@ -36,7 +36,7 @@ namespace DFe.Entity.ImpostoDFe
                 {
                     movimentoProduto.vFCPST = 0.01M;
                 }
-            };
+            }
         }
     }
 }
