@@ -1,6 +1,3 @@
-using DFe.Util.Extensions;
-using DFe.Util.Enumerators;
-
 namespace DFe.Entity.ImpostoDFe
 {
     /// <summary>

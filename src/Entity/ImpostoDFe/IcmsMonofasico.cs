@@ -1,6 +1,3 @@
-using DFe.Util.Enumerators;
-using DFe.Util.Extensions;
-
 namespace DFe.Entity.ImpostoDFe
 {
     /// <summary>

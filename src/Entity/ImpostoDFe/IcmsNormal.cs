@@ -1,4 +1,3 @@
-using DFe.Util;
 using DFe.Util.Enumerators;
 using DFe.Util.Extensions;
 using ClasseImpostoOperacaoEnumerators = DFe.Util.Enumerators.EstoqueEnumerators.ClasseImpostoOperacaoEnumerators;

@@ -1,5 +1,3 @@
-using DFe.Util;
-using DFe.Util.Enumerators;
 using DFe.Util.Extensions;
 
 namespace DFe.Entity.ImpostoDFe

@@ -1,4 +1,3 @@
-using DFe.Util;
 using DFe.Util.Extensions;
 
 namespace DFe.Entity.ImpostoDFe

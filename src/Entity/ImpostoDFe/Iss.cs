@@ -1,4 +1,3 @@
-using DFe.Util;
 using DFe.Util.Extensions;
 using ProdutoEnumerators = DFe.Util.Enumerators.EstoqueEnumerators.ProdutoEnumerators;
 
