@@ -20,8 +20,8 @@ namespace DFe.Entity.ImpostoDFe
 
             // Calculation needs the operation to allow ICMS, a non-zero rate and a CST in the
             // normal-ICMS list; any one failing leaves the zeros.
-            var calcularIcms = classeImpostoOperacaoItem.Operacao.CalculaICMS &&  classeImpostoOperacaoItem.IcmsPerc.isNotZero() && ClasseImpostoOperacaoDFe.cstIcmsNormalCalculaImposto().Contains(classeImpostoOperacaoItem.IcmsCst);
-           if (calcularIcms == false)
+            var calcularIcms = classeImpostoOperacaoItem.Operacao.CalculaICMS && classeImpostoOperacaoItem.IcmsPerc.isNotZero() && ClasseImpostoOperacaoDFe.cstIcmsNormalCalculaImposto().Contains(classeImpostoOperacaoItem.IcmsCst);
+            if (calcularIcms == false)
                 return;
 
             var baseIcms = movimentoProduto.TotalBaseIcms(classeImpostoOperacaoItem.BcIcmsSomaFrete, classeImpostoOperacaoItem.BcIcmsSomaIpi, classeImpostoOperacaoItem.BcIcmsSomaDespesasAcessorias).getRound();

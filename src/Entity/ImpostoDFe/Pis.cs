@@ -16,7 +16,7 @@ namespace DFe.Entity.ImpostoDFe
             movimentoProduto.Valor_PIS = 0.0M;
 
             if (classeImpostoOperacaoItem.Operacao.CalculaPIS && classeImpostoOperacaoItem.isPisCofinsCstTributavel())
-                    movimentoProduto.Valor_PIS = movimentoProduto.Base_PIS.calcSomaPercValor(movimentoProduto.PIS_Perc);
+                movimentoProduto.Valor_PIS = movimentoProduto.Base_PIS.calcSomaPercValor(movimentoProduto.PIS_Perc);
         }
     }
 }
